@@ -287,7 +287,7 @@ namespace StatisticsPresenter {
                                     subButtonMenu.Items.Add(subButton);
 
                                     if(button.ArrangeAsGroup && designatedButtons.IndexOf(designatedButton) == designatedButtons.Count - 1) {
-                                        if(buttons.IndexOf(buttonBase) != buttons.Count - 1) {
+                                        if(buttons.IndexOf(button) != buttons.Count - 1) {
                                             subButtonMenu.Items.Add(new ToolStripSeparator());
                                         }
                                     }
