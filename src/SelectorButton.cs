@@ -59,7 +59,7 @@ namespace StatisticsPresenter {
             ForeColor = selected ? lightColor : darkColor;
 
             if(key != null && subButtonMenu != null) {
-                foreach(ToolStripMenuItem item in subButtonMenu.Items) {
+                foreach(ToolStripMenuItem item in subButtonMenu.Items.OfType<ToolStripMenuItem>()) {
                     if(item.Tag.ToString() == key) {
                         SetText(item.Text);
                     }
@@ -68,23 +68,26 @@ namespace StatisticsPresenter {
         }
 
         /// <summary>
-        /// Shows a caption of at most one line break as it is. Longer captions are cut with "..."
-        /// and the full text, plus any tooltip, goes to the form's tooltip. A tooltip for a shorter
-        /// caption is never set here.
+        /// Shows a caption of at most one line break as it is, with its tooltip if it has one.
+        /// Longer captions are cut with "..." and the full text, plus any tooltip, goes to the
+        /// form's tooltip.
         /// </summary>
         void SetText(string text, string tooltip = "") {
 
             // The two indexes are equal only when there is no line break (both -1) or exactly one.
             if(text.IndexOf(Environment.NewLine) == text.LastIndexOf(Environment.NewLine)) {
                 Text = text;
+                if(tooltip != string.Empty) {
+                    presenterMainForm.SetTooltip(this, tooltip);
+                }
             }
             else {
                 try {
                     int firstBreak = text.IndexOf(Environment.NewLine);
-                    // This offset counts from just after firstBreak, not from the start of the
-                    // text.
+                    // This offset counts from just after firstBreak, so firstBreak + 1 is added to
+                    // it.
                     int secondBreak = text.Substring(firstBreak + 1).IndexOf(Environment.NewLine);
-                    Text = text.Substring(0, firstBreak + secondBreak) + "...";
+                    Text = text.Substring(0, firstBreak + 1 + secondBreak) + "...";
 
                     if(tooltip != string.Empty) {
                         text = text + Environment.NewLine + tooltip;
@@ -98,8 +101,9 @@ namespace StatisticsPresenter {
         }
 
         internal bool IsKey(string key) {
-            // Contains is a substring test, so a key matches anywhere inside the joined keys.
-            return allKeys.Contains(key);
+            // Only a whole key matches: the plain key, or one of the entries that the "°" spacer
+            // ends.
+            return allKeys.Split('°').Contains(key);
         }
 
         internal string GetAnyKey() {
@@ -257,7 +261,7 @@ namespace StatisticsPresenter {
                         else {
 
                             EMS_SelectorButtonIterated button = buttonBase as EMS_SelectorButtonIterated;
-                            List<EMS_SelectorButton> designatedButtons = button.GetButtons(filePackage.PathsAlt.Count);
+                            List<EMS_SelectorButton> designatedButtons = button.GetButtons(filePackage.PathsAlt.Count).Where(b => presenterMainForm.DoesKeyExist(b.Key)).ToList();
 
                             foreach(EMS_SelectorButton designatedButton in designatedButtons) {
 
@@ -266,8 +270,7 @@ namespace StatisticsPresenter {
                                     // An ArrangeAsGroup set gets a separator before its first
                                     // entry unless the menu is still empty. It also gets one after
                                     // its last entry unless it is the group's final entry. Both
-                                    // checks use positions in the full list, so they apply only
-                                    // when that first or last entry exists.
+                                    // checks use positions among the variants that exist.
                                     if(button.ArrangeAsGroup && designatedButtons.IndexOf(designatedButton) == 0) {
                                         if(subButtonMenu.Items.Count > 0) {
                                             subButtonMenu.Items.Add(new ToolStripSeparator());
@@ -277,7 +280,7 @@ namespace StatisticsPresenter {
                                     ToolStripMenuItem subButton = new ToolStripMenuItem(presenterMainForm.GetCaptionText(designatedButton.Caption, filePackage, designatedButton.Key), null, OnSubButton_Click);
                                     subButton.Tag = designatedButton.Key;
                                     subButton.ToolTipText = designatedButton.Tooltip;
-                                    allKeys += designatedButton + spacerCharacter;
+                                    allKeys += designatedButton.Key + spacerCharacter;
 
                                     if(anyKey == null) {
                                         anyKey = subButton.Tag.ToString();
@@ -321,7 +324,7 @@ namespace StatisticsPresenter {
                             ToolStripMenuItem subButton = new ToolStripMenuItem(presenterMainForm.GetCaptionText(button.Caption, filePackage, button.Key), null, OnSubButton_Click);
                             subButton.Tag = button.Key;
                             subButton.ToolTipText = button.Tooltip;
-                            allKeys = allKeys + button + spacerCharacter;
+                            allKeys = allKeys + button.Key + spacerCharacter;
 
                             if(anyKey == null) {
                                 anyKey = subButton.Tag.ToString();

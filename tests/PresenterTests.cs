@@ -88,7 +88,7 @@ namespace StatisticsPresenter.Tests {
         public void MainButtonShowsTheOtherPackageAndKeepsTheTable() {
             using(PresenterMainForm form = Open()) {
                 Item(TableButton(form, 1), "Gini").PerformClick();
-                ((Button)form.mainSelectorPanel.Controls[1]).PerformClick();
+                PickPackage(form, 1);
                 Assert.Equal("Gini BE", Shown(form));
                 Assert.Equal(selected, form.mainSelectorPanel.Controls[1].BackColor);
                 Assert.NotEqual(selected, form.mainSelectorPanel.Controls[0].BackColor);
@@ -97,12 +97,58 @@ namespace StatisticsPresenter.Tests {
             }
         }
 
+        static void PickPackage(PresenterMainForm form, int index) {
+            ((Button)form.mainSelectorPanel.Controls[index]).PerformClick();
+        }
+
+        [Fact]
+        public void PackageChangeHighlightsTheButtonHoldingTheWholeKey() {
+            using(PresenterMainForm form = Open()) {
+                Assert.True(TableButton(form, 2).IsKey("pov_1"));
+                Menu(TableButton(form, 3))[1].PerformClick();
+                PickPackage(form, 1);
+                Assert.Equal("Deciles BE 2", Shown(form));
+                Assert.Equal("Deciles be_2023_reformB", TableButton(form, 3).Text);
+                Assert.Equal(selected, TableButton(form, 3).BackColor);
+
+                // "dec" stands inside the iterated keys "decile_1" and "decile_2".
+                TableButton(form, 4).PerformClick();
+                PickPackage(form, 0);
+                Assert.Equal("Deciles UK", Shown(form));
+                Assert.Equal(selected, TableButton(form, 4).BackColor);
+                Assert.NotEqual(selected, TableButton(form, 3).BackColor);
+            }
+        }
+
+        [Fact]
+        public void CaptionsShowTwoLinesWholeAndTheirTooltips() {
+            using(PresenterMainForm form = Open()) {
+                Assert.Equal("Deciles" + nl + "of the...", TableButton(form, 4).Text);
+                Assert.Equal("Deciles" + nl + "of the" + nl + "base", form.toolTip.GetToolTip(TableButton(form, 4)));
+                Assert.Equal("Main figures", form.toolTip.GetToolTip(TableButton(form, 0)));
+            }
+        }
+
+        [Fact]
+        public void SeparatorsSetTheIteratedSetApart() {
+            using(PresenterMainForm form = Open()) {
+                string[] expected = { "Poverty", "-", "Poverty {0}", "-", "Child poverty" };
+                Assert.Equal(expected.Select(t => string.Format(t, "uk_2023_reform1")), Menu(TableButton(form, 2)).Cast<ToolStripItem>().Select(i => i is ToolStripSeparator ? "-" : i.Text));
+                Item(TableButton(form, 2), "Poverty").PerformClick();
+
+                PickPackage(form, 1);
+                Assert.Equal("Poverty BE", Shown(form));
+                Assert.Equal("Poverty", TableButton(form, 2).Text);
+                Assert.Equal(expected.Select(t => string.Format(t, "be_2023_reformB")), Menu(TableButton(form, 2)).Cast<ToolStripItem>().Select(i => i is ToolStripSeparator ? "-" : i.Text));
+            }
+        }
+
         [Fact]
         public void SelectorWithoutTableIsHidden() {
             using(PresenterMainForm form = Open()) {
                 Assert.False(TableButton(form, 5).Visible);
                 Assert.True(TableButton(form, 4).Visible);
-                ((Button)form.mainSelectorPanel.Controls[1]).PerformClick();
+                PickPackage(form, 1);
                 Assert.True(TableButton(form, 5).Visible);
             }
         }
