@@ -265,34 +265,31 @@ namespace StatisticsPresenter {
 
                             foreach(EMS_SelectorButton designatedButton in designatedButtons) {
 
-                                if(presenterMainForm.DoesKeyExist(designatedButton.Key)) {
-
-                                    // An ArrangeAsGroup set gets a separator before its first
-                                    // entry unless the menu is still empty. It also gets one after
-                                    // its last entry unless it is the group's final entry. Both
-                                    // checks use positions among the variants that exist.
-                                    if(button.ArrangeAsGroup && designatedButtons.IndexOf(designatedButton) == 0) {
-                                        if(subButtonMenu.Items.Count > 0) {
-                                            subButtonMenu.Items.Add(new ToolStripSeparator());
-                                        }
+                                // An ArrangeAsGroup set gets a separator before its first
+                                // entry unless the menu is still empty. It also gets one after
+                                // its last entry unless it is the group's final entry. Both
+                                // checks use positions among the variants that exist.
+                                if(button.ArrangeAsGroup && designatedButtons.IndexOf(designatedButton) == 0) {
+                                    if(subButtonMenu.Items.Count > 0) {
+                                        subButtonMenu.Items.Add(new ToolStripSeparator());
                                     }
+                                }
 
-                                    ToolStripMenuItem subButton = new ToolStripMenuItem(presenterMainForm.GetCaptionText(designatedButton.Caption, filePackage, designatedButton.Key), null, OnSubButton_Click);
-                                    subButton.Tag = designatedButton.Key;
-                                    subButton.ToolTipText = designatedButton.Tooltip;
-                                    allKeys += designatedButton.Key + spacerCharacter;
+                                ToolStripMenuItem subButton = new ToolStripMenuItem(presenterMainForm.GetCaptionText(designatedButton.Caption, filePackage, designatedButton.Key), null, OnSubButton_Click);
+                                subButton.Tag = designatedButton.Key;
+                                subButton.ToolTipText = designatedButton.Tooltip;
+                                allKeys += designatedButton.Key + spacerCharacter;
 
-                                    if(anyKey == null) {
-                                        anyKey = subButton.Tag.ToString();
-                                        SetText(subButton.Text);
-                                    }
+                                if(anyKey == null) {
+                                    anyKey = subButton.Tag.ToString();
+                                    SetText(subButton.Text);
+                                }
 
-                                    subButtonMenu.Items.Add(subButton);
+                                subButtonMenu.Items.Add(subButton);
 
-                                    if(button.ArrangeAsGroup && designatedButtons.IndexOf(designatedButton) == designatedButtons.Count - 1) {
-                                        if(buttons.IndexOf(button) != buttons.Count - 1) {
-                                            subButtonMenu.Items.Add(new ToolStripSeparator());
-                                        }
+                                if(button.ArrangeAsGroup && designatedButtons.IndexOf(designatedButton) == designatedButtons.Count - 1) {
+                                    if(buttons.IndexOf(button) != buttons.Count - 1) {
+                                        subButtonMenu.Items.Add(new ToolStripSeparator());
                                     }
                                 }
                             }
