@@ -115,7 +115,7 @@ namespace StatisticsPresenter {
                 int iNewRow = Rows.Add(rowCells.ToArray());
                 Rows[iNewRow].HeaderCell.Value = row.title.Replace("<br/>", Environment.NewLine).Replace("<br />", Environment.NewLine).Replace("<br>", Environment.NewLine);
                 Rows[iNewRow].HeaderCell.ToolTipText = row.tooltip;
-                Rows[iNewRow].HeaderCell.Style.WrapMode = DataGridViewTriState.False;
+                Rows[iNewRow].HeaderCell.Style.WrapMode = DataGridViewTriState.True;
 
                 if(row.strong) {
                     SetStrongStyle(Rows[iNewRow].DefaultCellStyle);
