@@ -152,14 +152,14 @@ namespace StatisticsPresenter {
                 SetText(newCaption);
             }
 
-            int tagetX = 0;
+            int targetX = 0;
 
             foreach(Control button in parent.Controls) {
                 (button as SelectorButton).SetSelectedStyle(false);
 
                 if(newCaption != null) {
-                    button.Left = tagetX;
-                    tagetX = tagetX + button.Width + PresenterMainForm.BUTTON_DISTANCE;
+                    button.Left = targetX;
+                    targetX = targetX + button.Width + PresenterMainForm.BUTTON_DISTANCE;
                 }
             }
             SetSelectedStyle(true);
@@ -185,8 +185,8 @@ namespace StatisticsPresenter {
                 // A multi-line caption opens the menu right below the button. Otherwise it opens
                 // at three quarters of the height, e.g. 53 / 4 = 13 (integer division), times 3 =
                 // 39.
-                bool subMenuAbove = Text.Contains(Environment.NewLine);
-                subButtonMenu.Show(this, new Point(0, subMenuAbove ? Height : Height / 4 * 3));
+                bool multiLineCaption = Text.Contains(Environment.NewLine);
+                subButtonMenu.Show(this, new Point(0, multiLineCaption ? Height : Height / 4 * 3));
             }
         }
 
