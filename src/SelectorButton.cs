@@ -115,7 +115,7 @@ namespace StatisticsPresenter {
         /// the left-to-right order that HighlightNewSelection uses for layout.
         /// </summary>
         void DrawButton(Point location) {
-            Font = new Font("Calibri", 10.2F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            Font = new Font("Calibri", 10.2F, FontStyle.Regular, GraphicsUnit.Point, 0);
             Location = location;
             Size = new Size(75, 53);
             FlatStyle = FlatStyle.Flat;

@@ -36,7 +36,7 @@ namespace StatisticsPresenter {
 
             ColumnHeadersDefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
             ColumnHeadersDefaultCellStyle.BackColor = SystemColors.Control;
-            ColumnHeadersDefaultCellStyle.Font = new Font("Calibri", 10.2F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            ColumnHeadersDefaultCellStyle.Font = new Font("Calibri", 10.2F, FontStyle.Regular, GraphicsUnit.Point, 0);
             ColumnHeadersDefaultCellStyle.ForeColor = SystemColors.WindowText;
             ColumnHeadersDefaultCellStyle.NullValue = null;
             ColumnHeadersDefaultCellStyle.SelectionBackColor = SystemColors.Control;
@@ -48,7 +48,7 @@ namespace StatisticsPresenter {
 
             DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
             DefaultCellStyle.BackColor = SystemColors.Window;
-            DefaultCellStyle.Font = new Font("Calibri", 10.2F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            DefaultCellStyle.Font = new Font("Calibri", 10.2F, FontStyle.Regular, GraphicsUnit.Point, 0);
             DefaultCellStyle.ForeColor = SystemColors.ControlText;
             DefaultCellStyle.NullValue = null;
             // Selection colours match the normal ones, so selecting cells shows no highlight.
@@ -58,7 +58,7 @@ namespace StatisticsPresenter {
 
             RowHeadersDefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
             RowHeadersDefaultCellStyle.BackColor = SystemColors.Control;
-            RowHeadersDefaultCellStyle.Font = new Font("Calibri", 10.2F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            RowHeadersDefaultCellStyle.Font = new Font("Calibri", 10.2F, FontStyle.Regular, GraphicsUnit.Point, 0);
             RowHeadersDefaultCellStyle.ForeColor = SystemColors.WindowText;
             RowHeadersDefaultCellStyle.SelectionBackColor = SystemColors.Control;
             RowHeadersDefaultCellStyle.SelectionForeColor = SystemColors.ControlText;
