@@ -111,8 +111,8 @@ namespace StatisticsPresenter {
             for(int iRowAll = 0; iRowAll < table.rows.Count; iRowAll++) {
                 var row = table.rows[iRowAll];
                 // table.cells is indexed in step with table.rows, with values in column order.
-                var rowCells = table.cells[iRowAll].Select(x => x.displayValue).ToList();
-                int iNewRow = Rows.Add(rowCells.ToArray());
+                var rowCells = table.cells[iRowAll].Select(x => x.displayValue).ToArray();
+                int iNewRow = Rows.Add(rowCells);
                 Rows[iNewRow].HeaderCell.Value = row.title.Replace("<br/>", Environment.NewLine).Replace("<br />", Environment.NewLine).Replace("<br>", Environment.NewLine);
                 Rows[iNewRow].HeaderCell.ToolTipText = row.tooltip;
                 Rows[iNewRow].HeaderCell.Style.WrapMode = DataGridViewTriState.True;
